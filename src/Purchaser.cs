@@ -1,0 +1,160 @@
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.Purchasing;
+using UnityEngine.UI;
+using System;
+
+
+public class Purchaser : MonoBehaviour, IStoreListener
+{
+    SceneController sceneController;
+
+    public static string noAds = "no_ads";
+
+    private static IStoreController m_StoreController;
+    private static IExtensionProvider m_StoreExtensionProvider;
+
+    void Start()
+    {
+        sceneController = GameObject.FindGameObjectWithTag("GameManager").GetComponent<SceneController>();
+
+        if (m_StoreController == null)
+        {
+            InitializePurchasing();
+        }
+    }
+    public void InitializePurchasing() 
+    {
+        if (IsInitialized())
+        {
+            return;
+        }
+        var builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
+        builder.AddProduct(noAds, ProductType.NonConsumable);
+        UnityPurchasing.Initialize(this, builder);
+    }
+ 
+ 
+    private bool IsInitialized()
+    {
+        return m_StoreController != null && m_StoreExtensionProvider != null;
+    }
+
+
+    public void BuyConsumable()
+    {
+    }
+ 
+ 
+    public void BuyNonConsumable()
+    {
+        BuyProductID(noAds);
+    }
+ 
+ 
+    public void BuySubscription()
+    {
+    }
+ 
+ 
+    void BuyProductID(string productId)
+    {
+        if (IsInitialized())
+        {
+            Product product = m_StoreController.products.WithID(productId);
+ 
+            if (product != null && product.availableToPurchase)
+            {
+                Debug.Log(string.Format("Purchasing product asychronously: '{0}'", product.definition.id));
+                m_StoreController.InitiatePurchase(product);
+            }
+            else
+            {
+                Debug.Log("BuyProductID: FAIL. Not purchasing product, either is not found or is not available for purchase");
+            }
+        }
+        else
+        {
+            Debug.Log("BuyProductID FAIL. Not initialized.");
+        }
+    }
+    
+ 
+    public void RestorePurchases()
+    {
+        if (!IsInitialized())
+        {
+            Debug.Log("RestorePurchases FAIL. Not initialized.");
+            return;
+        }
+        
+        if (Application.platform == RuntimePlatform.IPhonePlayer ||
+            Application.platform == RuntimePlatform.OSXPlayer)
+        {
+            Debug.Log("RestorePurchases started ...");
+
+            var apple = m_StoreExtensionProvider.GetExtension<IAppleExtensions>();
+            apple.RestoreTransactions((result) => {
+                Debug.Log("RestorePurchases continuing: " + result.ToString() + ". If no further messages, no purchases available to restore.");
+            });
+        }
+        else
+        {
+            Debug.Log("RestorePurchases FAIL. Not supported on this platform. Current = " + Application.platform);
+        }
+        if (IsPurchased())
+        {
+            sceneController.setAdFree(false);
+            sceneController.LoadScene("Menu", -1);
+
+            Debug.Log("Purchased = true");
+        }
+    }
+
+ 
+    // --- IStoreListener
+ 
+    public void OnInitialized(IStoreController controller, IExtensionProvider extensions)
+    {
+        Debug.Log("OnInitialized: PASS");
+        m_StoreController = controller;
+        m_StoreExtensionProvider = extensions;
+    }
+ 
+ 
+    public void OnInitializeFailed(InitializationFailureReason error)
+    {
+        Debug.Log("OnInitializeFailed InitializationFailureReason:" + error);
+    }
+ 
+ 
+    public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs args)
+    {
+        if (String.Equals(args.purchasedProduct.definition.id, noAds, StringComparison.Ordinal))
+        {
+            Debug.Log(string.Format("ProcessPurchase: PASS. Product: '{0}'", args.purchasedProduct.definition.id));
+            sceneController.setAdFree(false);
+        }
+        else 
+        {
+            Debug.Log(string.Format("ProcessPurchase: FAIL. Unrecognized product: '{0}'", args.purchasedProduct.definition.id));
+        }
+        return PurchaseProcessingResult.Complete;
+    }
+ 
+ 
+    public void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason)
+    {
+        Debug.Log(string.Format("OnPurchaseFailed: FAIL. Product: '{0}', PurchaseFailureReason: {1}", product.definition.storeSpecificId, failureReason));
+    }
+    
+    public bool IsPurchased()
+    {
+        Product product = m_StoreController.products.WithID(noAds);
+        if (product != null && product.hasReceipt)
+        {
+            return true;
+        }
+        return false;
+    }
+}
