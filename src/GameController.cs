@@ -76,9 +76,9 @@ public class GameController : MonoBehaviour
             switch (direction)
             {
                 case Direction.Up:
-                    // The move is blocked only when the neighbouring cell is a fill-type cell of
-                    // the contrary colour; the edge case goes on to the bounds check.
-                    if ((int)player.position.y + 1 >= levelScale.y || !(cells[(int)player.position.x, (int)player.position.y + 1].type == CellType.fill && cells[(int)player.position.x, (int)player.position.y + 1].color.ToString() == contrariColor.ToString()))
+                    // The move is blocked when the neighbouring cell is of the contrary colour (a
+                    // hole); the edge case goes on to the bounds check.
+                    if ((int)player.position.y + 1 >= levelScale.y || !(cells[(int)player.position.x, (int)player.position.y + 1].type == CellType.Cell && cells[(int)player.position.x, (int)player.position.y + 1].color.ToString() == contrariColor.ToString()))
                     {
                         // Collects fills ahead until the first gap; that gap is where the chain
                         // moves into.
@@ -133,7 +133,7 @@ public class GameController : MonoBehaviour
                     break;
 
                 case Direction.Down:
-                    if ((int)player.position.y - 1 <= -1 || !(cells[(int)player.position.x, (int)player.position.y - 1].type == CellType.fill && cells[(int)player.position.x, (int)player.position.y - 1].color.ToString() == contrariColor.ToString()))
+                    if ((int)player.position.y - 1 <= -1 || !(cells[(int)player.position.x, (int)player.position.y - 1].type == CellType.Cell && cells[(int)player.position.x, (int)player.position.y - 1].color.ToString() == contrariColor.ToString()))
                     {
                         for (int i = (int)player.position.y - 1; i > -1; i--)
                         {
@@ -177,7 +177,7 @@ public class GameController : MonoBehaviour
                     break;
 
                 case Direction.Right:
-                    if ((int)player.position.x + 1 >= levelScale.x || !(cells[(int)player.position.x + 1, (int)player.position.y].type == CellType.fill && cells[(int)player.position.x + 1, (int)player.position.y].color.ToString() == contrariColor.ToString()))
+                    if ((int)player.position.x + 1 >= levelScale.x || !(cells[(int)player.position.x + 1, (int)player.position.y].type == CellType.Cell && cells[(int)player.position.x + 1, (int)player.position.y].color.ToString() == contrariColor.ToString()))
                     {
                         for (int i = (int)player.position.x + 1; i < levelScale.x; i++)
                         {
@@ -221,8 +221,6 @@ public class GameController : MonoBehaviour
                     break;
 
                 case Direction.Left:
-                    // Unlike the other directions, this check ignores the cell type and looks only
-                    // at colour.
                     if ((int)player.position.x - 1 <= -1 || !(cells[(int)player.position.x - 1, (int)player.position.y].color.ToString() == contrariColor.ToString()))
                     {
                         for (int i = (int)player.position.x - 1; i > -1; i--)

@@ -1,0 +1,22 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+/// <summary>Runs the built host as a child process, as a user would: the game keeps its state in statics.</summary>
+public static class HostRun
+{
+    public static string NewPrefs() => Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
+
+    public static string Run(string prefs, params string[] commands)
+    {
+        var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false };
+        start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
+        start.ArgumentList.Add(prefs);
+        using Process host = Process.Start(start);
+        host.StandardInput.Write(string.Join("\n", commands) + "\n");
+        host.StandardInput.Close();
+        string output = host.StandardOutput.ReadToEnd();
+        host.WaitForExit();
+        return output;
+    }
+}
