@@ -29,22 +29,23 @@ public static class Program
             }
             Console.WriteLine("> " + line.Trim());
             string rest = words.Length > 1 ? words[1] : "";
+            float seconds = 1;
+            Action input = null;
             switch (words[0])
             {
                 case "click":
-                    Click(rest);
+                    input = () => Click(rest);
                     break;
                 case "swipe":
                     float[] delta = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(Number).ToArray();
-                    Swipe(delta[0], delta[1]);
+                    input = () => Swipe(delta[0], delta[1]);
                     break;
                 case "press":
-                    Input.held.Add(Enum.Parse<KeyCode>(rest, true));
-                    Engine.Frame();
-                    Input.held.Clear();
+                    KeyCode key = Enum.Parse<KeyCode>(rest, true);
+                    input = () => Input.held.Add(key);
                     break;
                 case "wait":
-                    Run(Number(rest));
+                    seconds += Number(rest);
                     break;
                 case "show":
                     Show();
@@ -53,7 +54,7 @@ public static class Program
                     Console.WriteLine("Commands: click NAME, swipe DX DY, press KEY, wait SECONDS, show, quit");
                     continue;
             }
-            Run(1);
+            Run(seconds, input);
         }
         // Unity writes PlayerPrefs when the application quits.
         PlayerPrefs.Save();
@@ -61,11 +62,13 @@ public static class Program
 
     static float Number(string text) => float.Parse(text, CultureInfo.InvariantCulture);
 
-    static void Run(float seconds)
+    /// <summary>Runs frames; the input goes in the first of them, and a key is held for that frame only.</summary>
+    static void Run(float seconds, Action input = null)
     {
         for (int i = 0; i < Math.Round(seconds / Engine.step); i++)
         {
-            Engine.Frame();
+            Engine.Frame(i == 0 ? input : null);
+            Input.held.Clear();
         }
     }
 
@@ -86,7 +89,7 @@ public static class Program
             Console.WriteLine("No button to press: " + name);
             return;
         }
-        Engine.Guard(button.onClick.Invoke);
+        button.onClick.Invoke();
     }
 
     /// <summary>Drags from the middle of the screen through the drag handlers.</summary>
@@ -94,15 +97,12 @@ public static class Program
     {
         var start = new PointerEventData { position = new Vector2(Screen.width / 2f, Screen.height / 2f) };
         var end = new PointerEventData { position = start.position + new Vector2(dx, dy) };
-        Engine.Guard(() =>
-        {
-            Live<IBeginDragHandler>().FirstOrDefault()?.OnBeginDrag(start);
-            Live<IDragHandler>().FirstOrDefault()?.OnDrag(end);
-            Live<IEndDragHandler>().FirstOrDefault()?.OnEndDrag(end);
-        });
+        Live<IBeginDragHandler>().FirstOrDefault()?.OnBeginDrag(start);
+        Live<IDragHandler>().FirstOrDefault()?.OnDrag(end);
+        Live<IEndDragHandler>().FirstOrDefault()?.OnEndDrag(end);
     }
 
-    /// <summary>What the screen would show: texts, buttons and open panels.</summary>
+    /// <summary>What the screen would show: texts, buttons, open panels, and a level's board.</summary>
     static void Show()
     {
         Console.WriteLine("scene: " + SceneManager.active);
@@ -122,5 +122,30 @@ public static class Program
                 Console.WriteLine("panel open: " + panel.gameObject.name);
             }
         }
+        GameController game = Live<GameController>().FirstOrDefault();
+        if (game != null)
+        {
+            ShowBoard(game);
+        }
+    }
+
+    /// <summary>Top row first: '#' a contrary cell, '.' a friendly one, 'o' a fill, 'P' the player, 'T' the target.</summary>
+    static void ShowBoard(GameController game)
+    {
+        Console.WriteLine("board:");
+        for (int y = (int)game.levelScale.y - 1; game.cells != null && y >= 0; y--)
+        {
+            string row = "";
+            for (int x = 0; x < game.levelScale.x; x++)
+            {
+                var at = new Vector2(x, y);
+                UnitController cell = game.cells[x, y];
+                row += game.player.position == at ? 'P' : game.target.position == at ? 'T' : game.fills[x, y] != null ? 'o'
+                    : cell == null ? ' ' : cell.color.ToString() == game.contrariColor.ToString() ? '#' : '.';
+            }
+            Console.WriteLine("  " + row);
+        }
+        Console.WriteLine("tutorial: " + (GameObject.live.Any(go => go.name == "Tutorial(Clone)") ? "yes" : "no"));
+        Console.WriteLine("star: " + (GameObject.live.Any(go => go.name == "Star(Clone)") ? "yes" : "no"));
     }
 }

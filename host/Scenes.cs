@@ -12,6 +12,7 @@ public static class Scenes
     public static void Register()
     {
         SceneManager.Register("Menu", Menu);
+        SceneManager.Register("Game", Game);
     }
 
     static Sprite Art(string name) => new Sprite { name = name };
@@ -60,6 +61,29 @@ public static class Scenes
 
     /// <summary>The English text that a script keeps in a constant, shown as the scene would show it.</summary>
     static string English<T>(string constant) => (string)typeof(T).GetField(constant, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+
+    static GameObject Prefab(GameObject go)
+    {
+        go.MarkPrefab();
+        return go;
+    }
+
+    /// <summary>A board unit's prefab: SpriteRenderer, UnitController and Animator.</summary>
+    static GameObject Unit(string name)
+    {
+        var unit = new GameObject(name);
+        unit.AddComponent<SpriteRenderer>();
+        unit.AddComponent<UnitController>();
+        unit.AddComponent<Animator>();
+        return unit;
+    }
+
+    static RectTransform Rect(string name, Transform parent, float width, float height)
+    {
+        var rect = (RectTransform)Ui(name, parent).transform;
+        rect.sizeDelta = new Vector2(width, height);
+        return rect;
+    }
 
     static Transform Canvas(out UIScaler scaler)
     {
@@ -138,5 +162,61 @@ public static class Scenes
         consent.restorePurshases = restore;
 
         new GameObject("Purchaser") { tag = "Purchaser" }.AddComponent<Purchaser>();
+    }
+
+    static void Game()
+    {
+        Transform canvas = Canvas(out UIScaler scaler);
+        scaler.levelPlace = Rect("LevelPlace", canvas, 200, 200);
+        scaler.topLeftLine = Rect("TopLeftLine", canvas, 0, 10);
+        scaler.topRightLine = Rect("TopRightLine", canvas, 0, 10);
+        TextMeshProUGUI levelText = Text("LevelIndexText", scaler.levelPlace, tag: "LevelIndexText");
+        var camera = new GameObject("Main Camera") { tag = "MainCamera" };
+        camera.AddComponent<Camera>().orthographicSize = 5;
+        camera.transform.position = new Vector3(0, 0, -10);
+
+        var fading = new GameObject("Fading");
+        fading.AddComponent<SpriteRenderer>();
+        Animator fadingAnimator = fading.AddComponent<Animator>();
+        GameController game = new GameObject("GameController") { tag = "GameController" }.AddComponent<GameController>();
+        SceneBuilder builder = new GameObject("SceneBuilder").AddComponent<SceneBuilder>();
+        TouchController touch = Rect("Touch", canvas, Screen.width, Screen.height).gameObject.AddComponent<TouchController>();
+
+        game.tutorialPrefab = Prefab(Ui("Tutorial", null));
+        game.canvas = canvas;
+        game.movesTextPlaceTransform = Rect("MovesPlace", canvas, 400, 100);
+        game.movesText = Text("MovesText", game.movesTextPlaceTransform);
+        game.levelText = levelText;
+        game.gameDoneObject = Ui("GameDone", canvas);
+        game.gameDoneObject.SetActive(false);
+        game.starGameObject = Prefab(Ui("Star", null));
+        game.fadingGameObject = fadingAnimator;
+        game.touchController = touch;
+        game.sceneBuilder = builder;
+
+        builder.fadingGameObject = fadingAnimator;
+        builder.cellLineTop = new GameObject("CellLineTop").transform;
+        builder.cellLineBottom = new GameObject("CellLineBottom").transform;
+        builder.cellLineDistance = 0.3f;
+        builder.friendlyColor = new Color32(236, 236, 236, 255);
+        builder.subFriendlyColor = new Color32(214, 214, 214, 255);
+        builder.contrariColor = new Color32(54, 54, 54, 255);
+        builder.subContrariColor = new Color32(38, 38, 38, 255);
+        builder.gameController = game;
+        builder.touchController = touch;
+        GameObject cell = Unit("cell");
+        new GameObject("sub").AddComponent<SpriteRenderer>().transform.SetParent(cell.transform);
+        builder.cellPrefab = Prefab(cell);
+        builder.fillPrefab = Prefab(Unit("fill"));
+        builder.playerPrefab = Prefab(Unit("player"));
+        builder.targetPrefab = Prefab(Unit("target"));
+        builder.screenDistanceX = 0.3f;
+        builder.screenDistanceY = 2;
+
+        touch.powerDifference = 2;
+        touch.gameController = game;
+
+        MakeButton("Restart", canvas, ButtonType.Restart);
+        MakeButton("Menu", canvas, ButtonType.Menu);
     }
 }
