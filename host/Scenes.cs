@@ -13,6 +13,7 @@ public static class Scenes
     {
         SceneManager.Register("Menu", Menu);
         SceneManager.Register("Game", Game);
+        SceneManager.Register("Levels", Levels);
     }
 
     static Sprite Art(string name) => new Sprite { name = name };
@@ -219,4 +220,49 @@ public static class Scenes
         MakeButton("Restart", canvas, ButtonType.Restart);
         MakeButton("Menu", canvas, ButtonType.Menu);
     }
+
+    static void Levels()
+    {
+        Transform canvas = Canvas(out UIScaler scaler);
+        GameObject builderObject = Ui("LevelsBuilder", canvas, "LevelsBuilder");
+        LevelsBuilder builder = builderObject.AddComponent<LevelsBuilder>();
+        builder.fadingGameObject = Ui("Fading", canvas).AddComponent<Animator>();
+        builder.pageButtonSprite = Art("page");
+        builder.pageButtonSpriteCurrent = Art("page current");
+        builder.hasStarSprite = Art("level star");
+        builder.levelDoneSprite = Art("level done");
+        builder.levelClosedSprite = Art("level closed");
+        builder.levelOpenSprite = Art("level open");
+        builder.friendlyColor = new Color32(236, 236, 236, 255);
+        builder.BGColor = new Color32(66, 66, 66, 255);
+        builder.canvas = (RectTransform)canvas;
+        builder.buttonDistance = 0.1f;
+        builder.screenDistanceX = 60;
+        builder.screenDistanceY = 300;
+        GameObject levelButton = Ui("LevelButton", null);
+        levelButton.AddComponent<Image>();
+        levelButton.AddComponent<Button>();
+        levelButton.AddComponent<ButtonsController>().buttonType = ButtonType.Level;
+        Text("Number", levelButton.transform);
+        builder.levelButtonPrefab = Prefab(levelButton);
+
+        Transform pages = Ui("PageButtons", canvas).transform;
+        PageButton(pages, "Previous").previousPage = true;
+        builder.pageButtons = Enumerable.Range(0, 3).Select(i =>
+        {
+            PageButton page = PageButton(pages, "Page" + (i + 1));
+            page.page = i;
+            return page.GetComponent<Image>();
+        }).ToArray();
+        PageButton(pages, "Next").nextPage = true;
+        Button back = MakeButton("Back", canvas, ButtonType.Back);
+        ((RectTransform)back.transform).sizeDelta = new Vector2(150, 150);
+        back.transform.localPosition = new Vector3(0, -860);
+
+        scaler.pageButtons = (RectTransform)pages;
+        scaler.backButton = (RectTransform)back.transform;
+        scaler.levelsBuilder = builder;
+    }
+
+    static PageButton PageButton(Transform parent, string name) => MakeButton(name, parent).gameObject.AddComponent<PageButton>();
 }

@@ -6,14 +6,11 @@ public class GameTests
     static readonly string[] SolveLevelOne = { "swipe 300 0", "swipe 0 300", "swipe 300 0", "swipe 0 300", "wait 1" };
     static readonly string[] SolveLevelTwo = { "swipe 300 0", "swipe 0 300", "swipe 0 300", "swipe -300 0", "wait 1" };
 
-    /// <summary>What each `show` printed, in order.</summary>
-    static string[] Shows(string output) => output.Split("> show").Skip(1).ToArray();
-
     [Fact]
     public void PlaysLevelOneFromPlayToTheNextLevel()
     {
         string prefs = HostRun.NewPrefs();
-        string[] shows = Shows(HostRun.Run(prefs, "click Play", "show", "swipe 300 0", "swipe 0 300", "swipe 300 0", "swipe 0 300", "show", "wait 1", "show", "click Menu", "show"));
+        string[] shows = HostRun.Shows(HostRun.Run(prefs, "click Play", "show", "swipe 300 0", "swipe 0 300", "swipe 300 0", "swipe 0 300", "show", "wait 1", "show", "click Menu", "show"));
 
         Assert.Contains("board:\n  ..T\n  .o.\n  P..\ntutorial: yes", shows[0]);
         Assert.Contains("MOVES: 4\n", shows[1]);
@@ -27,7 +24,7 @@ public class GameTests
     [Fact]
     public void SwipesThatMoveNothingCountNoMove()
     {
-        string[] shows = Shows(HostRun.Run(HostRun.NewPrefs(), "click Play",
+        string[] shows = HostRun.Shows(HostRun.Run(HostRun.NewPrefs(), "click Play",
             "swipe 0 50", "swipe 200 200", "swipe -300 0", "show",
             "swipe 0 300", "swipe 300 0", "swipe 300 0", "show",
             "swipe 0 -300", "swipe 300 0", "swipe 0 300", "show"));
@@ -46,7 +43,7 @@ public class GameTests
     [Fact]
     public void HolesStopThePlayerAndTakeTheFrontOfAPushedChain()
     {
-        string[] shows = Shows(HostRun.Run(HostRun.NewPrefs(), new[] { "click Play" }.Concat(SolveLevelOne)
+        string[] shows = HostRun.Shows(HostRun.Run(HostRun.NewPrefs(), new[] { "click Play" }.Concat(SolveLevelOne)
             .Concat(new[] { "swipe 0 300", "show" }).Concat(SolveLevelTwo).Concat(new[] { "show", "swipe 0 300", "show" }).ToArray()));
 
         Assert.Contains("MOVES: 0\n", shows[0]);

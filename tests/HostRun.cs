@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 
 /// <summary>Runs the built host as a child process, as a user would: the game keeps its state in statics.</summary>
 public static class HostRun
@@ -19,4 +20,7 @@ public static class HostRun
         host.WaitForExit();
         return output;
     }
+
+    /// <summary>What each `show` printed, in order.</summary>
+    public static string[] Shows(string output) => output.Split("> show").Skip(1).ToArray();
 }
