@@ -29,9 +29,8 @@ public class RateGameController : MonoBehaviour
         neverButton.onClick.AddListener(() => { sceneController.NeverShowRate(); });
         for (int i = 0; i < stars.Length; i++)
         {
-            // The lambda captures the loop variable, so by click time i is already stars.Length
-            // for every star.
-            stars[i].onClick.AddListener(() => { sceneController.Rate(); StarsLight(i); });
+            int count = i + 1;
+            stars[i].onClick.AddListener(() => { sceneController.Rate(); StarsLight(count); });
         }
         animator = GetComponent<Animator>();
         // Looked up after the listeners are added; that is fine because the lambdas only read

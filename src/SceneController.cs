@@ -46,7 +46,7 @@ public class SceneController : MonoBehaviour {
         }
         DontDestroyOnLoad(gameObject);
 
-		Initialize();
+		instance.Initialize();
 	}
 	public void ShowRateGame(){
 		if (rateGameController == null){
