@@ -102,10 +102,11 @@ public static class Program
         Live<IEndDragHandler>().FirstOrDefault()?.OnEndDrag(end);
     }
 
-    /// <summary>What the screen would show: texts, buttons, open panels, and a level's board.</summary>
+    /// <summary>What the screen would show: the background colour, texts, buttons, open panels, and a level's board.</summary>
     static void Show()
     {
         Console.WriteLine("scene: " + SceneManager.active);
+        Console.WriteLine("background: " + GameObject.FindGameObjectWithTag("BG")?.GetComponent<Image>().color);
         foreach (TextMeshProUGUI text in Live<TextMeshProUGUI>())
         {
             Console.WriteLine($"text {text.gameObject.name}: {text.text}{(Hidden(text.transform) ? " (hidden)" : "")}");
