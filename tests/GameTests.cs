@@ -3,9 +3,6 @@ using Xunit;
 
 public class GameTests
 {
-    static readonly string[] SolveLevelOne = { "swipe 300 0", "swipe 0 300", "swipe 300 0", "swipe 0 300", "wait 1" };
-    static readonly string[] SolveLevelTwo = { "swipe 300 0", "swipe 0 300", "swipe 0 300", "swipe -300 0", "wait 1" };
-
     [Fact]
     public void PlaysLevelOneFromPlayToTheNextLevel()
     {
@@ -43,8 +40,8 @@ public class GameTests
     [Fact]
     public void HolesStopThePlayerAndTakeTheFrontOfAPushedChain()
     {
-        string[] shows = HostRun.Shows(HostRun.Run(HostRun.NewPrefs(), new[] { "click Play" }.Concat(SolveLevelOne)
-            .Concat(new[] { "swipe 0 300", "show" }).Concat(SolveLevelTwo).Concat(new[] { "show", "swipe 0 300", "show" }).ToArray()));
+        string[] shows = HostRun.Shows(HostRun.Run(HostRun.NewPrefs(), new[] { "click Play" }.Concat(HostRun.SolveLevelOne)
+            .Concat(new[] { "swipe 0 300", "show" }).Concat(HostRun.SolveLevelTwo).Concat(new[] { "show", "swipe 0 300", "show" }).ToArray()));
 
         Assert.Contains("MOVES: 0\n", shows[0]);
         Assert.Contains("board:\n  T#o\n  #o#\n  P..", shows[0]);

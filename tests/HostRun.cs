@@ -6,6 +6,11 @@ using System.Linq;
 /// <summary>Runs the built host as a child process, as a user would: the game keeps its state in statics.</summary>
 public static class HostRun
 {
+    /// <summary>Swipes that solve levels 1, 2 and 3 in their fewest moves, then the second the next level takes to come.</summary>
+    public static readonly string[] SolveLevelOne = { "swipe 300 0", "swipe 0 300", "swipe 300 0", "swipe 0 300", "wait 1" };
+    public static readonly string[] SolveLevelTwo = { "swipe 300 0", "swipe 0 300", "swipe 0 300", "swipe -300 0", "wait 1" };
+    public static readonly string[] SolveLevelThree = { "swipe 0 300", "swipe 300 0", "swipe 0 300", "swipe 0 300", "swipe -300 0", "swipe -300 0", "wait 1" };
+
     public static string NewPrefs() => Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
 
     public static string Run(string prefs, params string[] commands)

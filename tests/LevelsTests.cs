@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 public class LevelsTests
@@ -19,9 +20,8 @@ public class LevelsTests
     [Fact]
     public void LevelsOpenUpToTheThirdUnfinishedOne()
     {
-        string[] shows = HostRun.Shows(HostRun.Run(HostRun.NewPrefs(), "click Levels", "click 3",
-            "swipe 0 300", "swipe 300 0", "swipe 0 300", "swipe 0 300", "swipe -300 0", "swipe -300 0", "wait 1",
-            "click Menu", "click Levels", "show"));
+        string[] shows = HostRun.Shows(HostRun.Run(HostRun.NewPrefs(), new[] { "click Levels", "click 3" }
+            .Concat(HostRun.SolveLevelThree).Concat(new[] { "click Menu", "click Levels", "show" }).ToArray()));
 
         Assert.Contains("LevelButton(Clone) \"2\": pressable, sprite level open", shows[0]);
         Assert.Contains("LevelButton(Clone) \"3\": pressable, sprite level star", shows[0]);

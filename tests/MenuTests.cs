@@ -47,7 +47,7 @@ public class MenuTests
     public void ResetClearsProgressAndAsksForConsentAgain()
     {
         string prefs = HostRun.NewPrefs();
-        HostRun.Run(prefs, "click Yes", "click Play", "swipe 300 0", "swipe 0 300", "swipe 300 0", "swipe 0 300", "wait 1", "click Menu");
+        HostRun.Run(prefs, new[] { "click Yes", "click Play" }.Concat(HostRun.SolveLevelOne).Append("click Menu").ToArray());
         string[] shows = HostRun.Shows(HostRun.Run(prefs, "show", "click Reset", "show"));
 
         Assert.Contains("text LevelIndexText: 2\n", shows[0]);
@@ -100,10 +100,8 @@ public class MenuTests
     [Fact]
     public void BannerShowsOutsideLevelsAndEveryThirdFinishShowsAnInterstitial()
     {
-        string[] levelThree = { "swipe 0 300", "swipe 300 0", "swipe 0 300", "swipe 0 300", "swipe -300 0", "swipe -300 0", "wait 1" };
-        string output = HostRun.Run(HostRun.NewPrefs(), new[] { "click Yes", "click Levels", "click Back", "click Play",
-            "swipe 300 0", "swipe 0 300", "swipe 300 0", "swipe 0 300", "wait 1",
-            "swipe 300 0", "swipe 0 300", "swipe 0 300", "swipe -300 0", "wait 1" }.Concat(levelThree).ToArray());
+        string output = HostRun.Run(HostRun.NewPrefs(), new[] { "click Yes", "click Levels", "click Back", "click Play" }
+            .Concat(HostRun.SolveLevelOne).Concat(HostRun.SolveLevelTwo).Concat(HostRun.SolveLevelThree).ToArray());
 
         Assert.Contains("Appodeal: show BANNER_TOP", After(output, "click Levels"));
         Assert.Contains("Appodeal: hide BANNER", After(output, "click Play"));

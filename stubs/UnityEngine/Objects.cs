@@ -33,8 +33,7 @@ namespace UnityEngine
             {
                 return;
             }
-            go.transform.parent?.children.Remove(go.transform);
-            go.transform.parentTransform = null;
+            go.transform.SetParent(null);
             go.MarkDestroyed();
         }
 
