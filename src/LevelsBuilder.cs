@@ -92,7 +92,7 @@ public class LevelsBuilder : MonoBehaviour
         buttonSize -= buttonDistance;
 
         //Make sure level buttons don't start to get too big if there's a lot of them.
-        buttonSize = Mathf.Min(buttonSize, Mathf.Min(buttonSize, 100));
+        buttonSize = Mathf.Min(buttonSize, Mathf.Min(buttonSizeY, 100));
 
         //Values used to center the whole UI.
         startPosX = -(((buttonSize * 5) + (buttonDistance * 5)) / 2) + (buttonSize / 2) + (buttonDistance / 2);

@@ -88,6 +88,7 @@ public class UnitController : MonoBehaviour {
 	public void ChangeColor(Color32 frColor,Color32 subFrColor){
 		targetColor = frColor;
 		subTargetColor = subFrColor;
+		timeLeft = 0.2f;
 		changingColor = true;
 	}
 
