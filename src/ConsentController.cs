@@ -14,7 +14,7 @@ public class ConsentController : MonoBehaviour
 
     public RestorePurshases restorePurshases;
 
-    private new Animator animator;
+    private Animator animator;
 
     public Button yesButton;
     public Button noButton;

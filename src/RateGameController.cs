@@ -16,7 +16,7 @@ public class RateGameController : MonoBehaviour
 
     private SceneController sceneController;
 
-    private new Animator animator;
+    private Animator animator;
 
     public Button yesButton;
     public Button laterButton;
