@@ -20,8 +20,8 @@ public class SceneBuilder : MonoBehaviour
     float screenWidth, screenHeight;
     float startCoordinateX, startCoordinateY;
     public float maxCellSize = 1f;
-    float targetScalingMultiplayer = 1.25f;
-    float playerScalingMultiplayer = 2.9f;
+    float targetScalingMultiplier = 1.25f;
+    float playerScalingMultiplier = 2.9f;
 
     public float screenDistanceX, screenDistanceY;
 
@@ -131,18 +131,18 @@ public class SceneBuilder : MonoBehaviour
                 gameController.cells[(int)coordinates.x, (int)coordinates.y] = controller;
                 return;
             case "fill":
-                obj.transform.localScale /= playerScalingMultiplayer;
+                obj.transform.localScale /= playerScalingMultiplier;
                 controller.type = CellType.Fill;
                 gameController.fills[(int)coordinates.x, (int)coordinates.y] = controller;
                 return;
             case "player":
-                obj.transform.localScale /= playerScalingMultiplayer;
+                obj.transform.localScale /= playerScalingMultiplier;
                 controller.type = CellType.Player;
                 gameController.player = controller;
                 touchController.player = controller;
                 return;
             case "target":
-                obj.transform.localScale /= targetScalingMultiplayer;
+                obj.transform.localScale /= targetScalingMultiplier;
                 controller.type = CellType.Target;
                 gameController.target = controller;
                 return;
