@@ -28,7 +28,7 @@ public class UnitController : MonoBehaviour {
 		if (type == CellType.Player || type == CellType.Fill){
 			gameObject.AddComponent<CircleCollider2D>().isTrigger = true;
 		}
-		if (type == default(CellType) || type == CellType.Fill){
+		if (type == CellType.Cell || type == CellType.Fill){
 			animator = GetComponent<Animator>();
 		}
 		
