@@ -278,11 +278,11 @@ public class GameController : MonoBehaviour
     /// <summary>
     /// Disables the fill and clears its fills entry, so later pushes treat that spot as empty.
     /// </summary>
-    private void ChangeCellColor(UnitController u, UnitController UnitToMove)
+    private void ChangeCellColor(UnitController fill, UnitController cell)
     {
-        u.Disable();
-        UnitToMove.ChangeColor(friendlyColor, subFriendlyColor);
-        fills[(int)u.position.x, (int)u.position.y] = null;
+        fill.Disable();
+        cell.ChangeColor(friendlyColor, subFriendlyColor);
+        fills[(int)fill.position.x, (int)fill.position.y] = null;
     }
 
     public void LoadLevel(int levelIndex)
