@@ -115,8 +115,7 @@ public class GameController : MonoBehaviour
                                     {
                                         // Moves the entry in fills and updates the stored position
                                         // so the grid and the units stay in step.
-                                        UnitController u = fills[(int)item.position.x, (int)item.position.y];
-                                        fills[(int)item.position.x, (int)item.position.y + 1] = u;
+                                        fills[(int)item.position.x, (int)item.position.y + 1] = fills[(int)item.position.x, (int)item.position.y];
                                         fills[(int)item.position.x, (int)item.position.y] = null;
                                         fills[(int)item.position.x, (int)item.position.y + 1].position = new Vector2((int)item.position.x, (int)item.position.y + 1);
                                         // A fill that lands on a contrary-coloured cell is used
@@ -161,8 +160,7 @@ public class GameController : MonoBehaviour
                                     }
                                     else
                                     {
-                                        UnitController u = fills[(int)item.position.x, (int)item.position.y];
-                                        fills[(int)item.position.x, (int)item.position.y - 1] = u;
+                                        fills[(int)item.position.x, (int)item.position.y - 1] = fills[(int)item.position.x, (int)item.position.y];
                                         fills[(int)item.position.x, (int)item.position.y] = null;
                                         fills[(int)item.position.x, (int)item.position.y - 1].position = new Vector2((int)item.position.x, (int)item.position.y - 1);
                                         if (cell.color.ToString() == contrariColor.ToString())
@@ -205,8 +203,7 @@ public class GameController : MonoBehaviour
                                     }
                                     else
                                     {
-                                        UnitController u = fills[(int)item.position.x, (int)item.position.y];
-                                        fills[(int)item.position.x + 1, (int)item.position.y] = u;
+                                        fills[(int)item.position.x + 1, (int)item.position.y] = fills[(int)item.position.x, (int)item.position.y];
                                         fills[(int)item.position.x, (int)item.position.y] = null;
                                         fills[(int)item.position.x + 1, (int)item.position.y].position = new Vector2((int)item.position.x + 1, (int)item.position.y);
                                         if (cell.color.ToString() == contrariColor.ToString())
@@ -249,8 +246,7 @@ public class GameController : MonoBehaviour
                                     }
                                     else
                                     {
-                                        UnitController u = fills[(int)item.position.x, (int)item.position.y];
-                                        fills[(int)item.position.x - 1, (int)item.position.y] = u;
+                                        fills[(int)item.position.x - 1, (int)item.position.y] = fills[(int)item.position.x, (int)item.position.y];
                                         fills[(int)item.position.x, (int)item.position.y] = null;
                                         fills[(int)item.position.x - 1, (int)item.position.y].position = new Vector2((int)item.position.x - 1, (int)item.position.y);
                                         if (cell.color.ToString() == contrariColor.ToString())
