@@ -170,13 +170,13 @@ public class SceneController : MonoBehaviour {
 		}
 
 		if (PlayerPrefs.HasKey("levelDone_0")){
-			for (int i = 0;i < 75;i++){
+			for (int i = 0;i < levelDone.Length;i++){
 				hasStar[i] = bool.Parse(PlayerPrefs.GetString("hasStar_" + i));
 				levelDone[i] = bool.Parse(PlayerPrefs.GetString("levelDone_" + i));
 			}
 		}else {
 			Debug.Log("deleting all data cause it hasn't levelDone_0");
-			for (int i = 0;i < 75;i++){
+			for (int i = 0;i < levelDone.Length;i++){
 				hasStar[i] = false;
 				levelDone[i] = false;
 				PlayerPrefs.SetString("hasStar_" + i, false.ToString());
@@ -185,7 +185,7 @@ public class SceneController : MonoBehaviour {
 			PlayerPrefs.Save();
 		}
 
-		for (int i = 0;i < 75;i++){
+		for (int i = 0;i < levelDone.Length;i++){
 			if(!levelDone[i]){
 				levelIndex = i;
 				break;
